@@ -1,0 +1,170 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Runs the tutorial as a fixed timeline: every step is started at once in Start and each waits its
+/// own seconds from then.
+/// </summary>
+public class messagesManager : MonoBehaviour
+{
+
+    [SerializeField] private Text myMessage;
+    [SerializeField] private GameObject spawnCubes;
+    [SerializeField] private GameObject spawnCircles;
+    [SerializeField] private GameObject spawnTriangles;
+    [SerializeField] private GameObject spawnColumnCircles;
+    [SerializeField] private GameObject blowUp;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+        // Times are absolute from level start, not from the previous step; reordering these lines
+        // changes nothing, changing the numbers does.
+        StartCoroutine(InitTutorial("you are a cube...", 1)); 
+        StartCoroutine(InitTutorial("collect cubes", 6));
+
+        StartCoroutine(InitTutorial("3", 11));
+        StartCoroutine(InitTutorial("2", 12));
+        StartCoroutine(InitTutorial("1", 13));
+        StartCoroutine(InitTutorial("", 14));
+        StartCoroutine(spawCubes(true, 6));
+        StartCoroutine(spawCubes(false, 16));
+
+        StartCoroutine(InitTutorial("avoid circles...", 22));
+        StartCoroutine(InitTutorial("avoid triangles...", 27));
+        StartCoroutine(InitTutorial("",30));
+        StartCoroutine(spawCircles(true, 18));
+        StartCoroutine(spawCircles(false,32)); 
+
+        StartCoroutine(spawTriangles(true, 20));
+        StartCoroutine(spawTriangles(false, 33));
+
+        StartCoroutine(InitTutorial("transform in other figures", 40));
+        StartCoroutine(InitTutorial("", 47));
+        StartCoroutine(spawColumnCircles(true, 38));
+        StartCoroutine(spawColumnCircles(false, 55));
+
+        StartCoroutine(InitTutorial("Blow up others",50));
+        StartCoroutine(InitTutorial("", 55));
+        StartCoroutine(spawCubes(true,49));
+        StartCoroutine(spawCircles(true,47));
+        StartCoroutine(spawTriangles(true,52));
+        StartCoroutine(BlowUp(true,50));
+
+        StartCoroutine(spawCubes(false, 62));
+        StartCoroutine(spawCircles(false,65));
+        StartCoroutine(spawTriangles(false,66));
+        // Fires at 91 s, and BlowUp then schedules a victory 20 s later, around 111 s, alongside
+        // the direct end at 110 s.
+        StartCoroutine(BlowUp(false,91));
+
+        StartCoroutine(EndTutorial(110));
+
+
+
+    }
+    /// <summary>
+    /// The playing check happens only before the wait, so a step still runs if the game ended
+    /// during it; modifyText then clears instead of writing.
+    /// </summary>
+    IEnumerator InitTutorial(string pText, float pTime)
+    {
+        if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
+        {
+            yield return new WaitForSeconds(pTime);
+            //Creamos una respuesta de audio
+            if (pText != "")
+            {
+                GetComponent<AudioSource>().Play();
+            }
+            modifyText(pText, pTime);
+        }
+    }
+
+
+
+    /// <summary>
+    /// Every call, on or off, also schedules a victory 20 s after it fires.
+    /// </summary>
+    IEnumerator BlowUp(bool spawn, float pTime)
+    {
+        if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
+        {
+
+            yield return new WaitForSeconds(pTime);
+            blowUp.SetActive(spawn);
+
+            StartCoroutine(EndTutorial(20));
+        }
+    }
+
+    IEnumerator EndTutorial(int pTime)
+    {
+        if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
+        {
+            yield return new WaitForSeconds(pTime);
+
+            GameManager.gm.victory();
+        }
+    }
+
+    IEnumerator spawColumnCircles(bool spawn, float pTime)
+    {
+        if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
+        {
+            yield return new WaitForSeconds(pTime);
+            spawnColumnCircles.SetActive(spawn);
+        }
+    }
+
+    IEnumerator spawCubes(bool spawn, float pTime)
+    {
+        if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
+        {
+            yield return new WaitForSeconds(pTime);
+            spawnCubes.SetActive(spawn);
+        }
+    }
+
+    IEnumerator spawCircles(bool spawn, float pTime)
+    {
+        if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
+        {
+            yield return new WaitForSeconds(pTime);
+            spawnCircles.SetActive(spawn);
+        }
+    }
+
+    IEnumerator spawTriangles(bool spawn, float pTime)
+    {
+        if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
+        {
+            yield return new WaitForSeconds(pTime);
+            spawnTriangles.SetActive(spawn);
+        }
+    }
+
+
+    public void modifyText(string pText, float pTime)
+    {
+        if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
+        {
+            myMessage.text = pText;
+        }
+        else
+        {
+            deleteMessage();
+        }
+    }
+
+    public void deleteMessage()
+    {
+
+        myMessage.text = "";
+
+    }
+
+}
