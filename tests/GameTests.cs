@@ -1,0 +1,194 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using Com.Google.Android.Gms.Common.Api;
+using Com.Google.Android.Gms.Games;
+using Google.Developers;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in and GameManager.gm are static.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class GameTests
+{
+    static T Field<T>(object pTarget, string pName) => (T)pTarget.GetType().GetField(pName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pTarget);
+
+    [Fact]
+    public void TapsMoveOneLaneAndNeverPastTheEdges()
+    {
+        Level level = Level.Tutorial();
+        level.Frame();
+        PlayerController player = level.Player.GetComponent<PlayerController>();
+        level.Tap(true);
+        Assert.Equal(3, player._PositionActual);
+        for (int i = 0; i < 3; i++)
+        {
+            level.Tap(true);
+        }
+        level.Wait(1);
+        Assert.Equal(4, player._PositionActual);
+        Assert.Equal(Level.Lanes[4].y, level.Player.transform.position.y);
+        for (int i = 0; i < 6; i++)
+        {
+            level.Tap(false);
+        }
+        Assert.Equal(0, player._PositionActual);
+    }
+
+    [Fact]
+    public void EscapePausesTheTimelineAndResumesIt()
+    {
+        Level level = Level.Tutorial();
+        level.Wait(0.5f);
+        level.Escape();
+        Assert.Equal("PAUSED", level.Manager._gameStatus);
+        float time = Time.time;
+        level.Wait(2);
+        Assert.Equal(time, Time.time);
+        Assert.Equal("", level.Message.text);
+        level.Escape();
+        Assert.Equal("PLAYING", level.Manager._gameStatus);
+        level.Wait(1);
+        Assert.Equal("you are a cube...", level.Message.text);
+    }
+
+    [Fact]
+    public void HealthDrainEndsInGameOverAndEscapeThenChangesNothing()
+    {
+        Level level = Level.Impossible();
+        Engine.Set(level.Player.GetComponent<PlayerController>(), "_iHealth2Update", -50f);
+        level.Wait(2.1f);
+        Assert.Equal("0", level.Health.text);
+        Assert.Equal("GAMEOVER", level.Manager._gameStatus);
+        Assert.Null(GameObject.FindWithTag("Player"));
+        level.Escape();
+        Assert.Equal("GAMEOVER", level.Manager._gameStatus);
+    }
+
+    [Fact]
+    public void LeavingTheTransformerAfterItsWaitTurnsTheCubeIntoACircle()
+    {
+        Level level = Level.Tutorial();
+        level.Wait(10);
+        GameObject luz = Engine.Scene.Single(o => o.name == "Transformer(Clone)").transform.Find("luz").gameObject;
+        level.Tap(true);
+        level.Wait(0.3f);
+        Assert.True(luz.activeSelf);
+        level.Tap(false);
+        level.Wait(0.3f);
+        Assert.False(luz.activeSelf);
+        Assert.Equal("PlayerCube", GameObject.FindWithTag("Player").name);
+
+        level.Wait(10);
+        PlayerController cube = level.Player.GetComponent<PlayerController>();
+        cube.UpdateHealth(-20);
+        cube.UpdatePoints(30);
+        float health = level.Manager.getHealth();
+        float points = level.Manager.getPoints();
+        level.Tap(true);
+        level.Wait(0.3f);
+        level.Tap(false);
+        level.Wait(0.3f);
+        Assert.False(luz.activeSelf);
+        PlayerController circle = GameObject.FindWithTag("Player").GetComponent<PlayerController>();
+        Assert.Equal("PlayerCircle", circle.gameObject.name);
+        Assert.Equal(2, circle._PositionActual);
+        // Writes the circle's own counters back to GameManager.
+        circle.UpdateHealth(0);
+        circle.UpdatePoints(0);
+        Assert.Equal(health, level.Manager.getHealth());
+        Assert.Equal(points, level.Manager.getPoints());
+    }
+
+    [Fact]
+    public void SpawnerShrinksToItsFloorStopsAtItsMaximumAndCyclesItsPool()
+    {
+        Level level = Level.Impossible();
+        Spawner spawner = level.Switched[0].transform.Find("Items0").GetComponent<Spawner>();
+        Engine.Set(spawner, "_timeBetweenItems", 1f);
+        Engine.Set(spawner, "_increaseSpawn", 0.5f);
+        Engine.Set(spawner, "_poolObjects", 2);
+        Engine.Set(spawner, "_maxNumItems", 4f);
+        level.Frame();
+        ArrayList pool = Field<ArrayList>(spawner, "_gameObjects2Spawn");
+        GameObject first = (GameObject)pool[0];
+        GameObject second = (GameObject)pool[1];
+        level.Wait(1.2f);
+        Assert.True(first.activeSelf);
+        Assert.False(second.activeSelf);
+        level.Wait(0.4f);
+        Assert.False(second.activeSelf);
+        level.Wait(0.2f);
+        Assert.True(second.activeSelf);
+        first.SetActive(false);
+        level.Wait(0.7f);
+        Assert.True(first.activeSelf);
+        level.Wait(0.7f);
+        first.SetActive(false);
+        second.SetActive(false);
+        level.Wait(3);
+        Assert.False(first.activeSelf || second.activeSelf);
+    }
+
+    [Fact]
+    public void SpawnPositionPlacesItsItemAtItsPosition()
+    {
+        Level level = Level.Tutorial();
+        level.Frame();
+        GameObject item = Engine.Scene.Single(o => o.name == "Transformer(Clone)");
+        Assert.Equal(level.SpawnPosition.transform.position, item.transform.position);
+    }
+
+    [Fact]
+    public void TutorialShowsItsTextsSwitchesItsSpawnersAndEndsInVictory()
+    {
+        Level level = Level.Tutorial();
+        level.Player.SetActive(false);
+        level.Wait(1.1f);
+        Assert.Equal("you are a cube...", level.Message.text);
+        Assert.False(level.Switched[0].activeSelf);
+        level.Wait(5);
+        Assert.Equal("collect cubes", level.Message.text);
+        Assert.True(level.Switched[0].activeSelf);
+        level.Wait(10);
+        Assert.Equal("", level.Message.text);
+        Assert.False(level.Switched[0].activeSelf);
+        level.Wait(53.7f);
+        Assert.True(level.Switched[4].activeSelf);
+        Assert.Equal("PLAYING", level.Manager._gameStatus);
+        level.Wait(0.3f);
+        Assert.Equal("VICTORY", level.Manager._gameStatus);
+    }
+
+    [Fact]
+    public void ImpossibleLevelShowsItsTwoOpeningTextsAndClearsTheSecond()
+    {
+        Level level = Level.Impossible();
+        level.Wait(1.1f);
+        Assert.Equal("This is the Impossible level", level.Message.text);
+        level.Wait(2);
+        Assert.Equal("800 POINTS TO BEAT ME", level.Message.text);
+        level.Wait(3);
+        Assert.Equal("", level.Message.text);
+    }
+
+    [Fact]
+    public void CamShakeSetsTheShakeTrigger()
+    {
+        Level level = Level.Tutorial();
+        level.Frame();
+        level.Shake();
+        Assert.Equal("Main Camera animation shake", Engine.Events.Last());
+    }
+
+    [Fact]
+    public void GamesApiMethodImplIsMadeInTheVmBoundToTheClient()
+    {
+        GoogleApiClient client = new GoogleApiClient(JavaVM.NewObject("com/google/android/gms/common/api/GoogleApiClient"));
+        Games_BaseGamesApiMethodImpl<Result> method = new Games_BaseGamesApiMethodImpl<Result>(client);
+        (string className, object[] args) = JavaVM.Objects[(int)method.RawObject - 1];
+        Assert.Equal("com/google/android/gms/games/Games$BaseGamesApiMethodImpl", className);
+        Assert.Equal(new object[] { client.RawObject }, args);
+    }
+}
