@@ -135,6 +135,7 @@ public class Level
     {
         GameObject item = new GameObject(pTag, true) { tag = pTag };
         item.AddComponent<Collider2D>();
+        item.AddComponent<FloatingItem>();
         return item;
     }
 

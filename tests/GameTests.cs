@@ -102,6 +102,46 @@ public class GameTests
     }
 
     [Fact]
+    public void ItemsOfTheOwnShapeHealAndScoreAndOthersHurt()
+    {
+        Level level = Level.Tutorial();
+        level.Frame();
+        GameObject.Instantiate(level.CubeItem, level.Player.transform.position, Quaternion.identity);
+        level.Frame();
+        Assert.Equal("100", level.Health.text);
+        Assert.Equal("10", level.Points.text);
+        GameObject.Instantiate(level.CircleItem, level.Player.transform.position, Quaternion.identity);
+        level.Frame();
+        Assert.Equal("70", level.Health.text);
+        Assert.Equal("10", level.Points.text);
+        Assert.Contains("Main Camera animation shake", Engine.Events);
+        Assert.Contains("PlayerCube animation ouch", Engine.Events);
+        Light painLight = level.Camera.GetComponentInChildren<Light>();
+        level.Wait(0.06f);
+        Assert.True(painLight.enabled);
+        level.Wait(0.06f);
+        Assert.False(painLight.enabled);
+    }
+
+    [Fact]
+    public void ImpossibleLevelCheersAtFiftyPointsAndIsWonAtEightHundred()
+    {
+        Level level = Level.Impossible();
+        level.Wait(6.1f);
+        for (int i = 1; i <= 80; i++)
+        {
+            GameObject.Instantiate(level.CubeItem, level.Player.transform.position, Quaternion.identity);
+            level.Frame();
+            if (i == 5)
+            {
+                Assert.Equal("50 POINTS!", level.Message.text);
+            }
+        }
+        Assert.Equal("800", level.Points.text);
+        Assert.Equal("VICTORY", level.Manager._gameStatus);
+    }
+
+    [Fact]
     public void SpawnerShrinksToItsFloorStopsAtItsMaximumAndCyclesItsPool()
     {
         Level level = Level.Impossible();
