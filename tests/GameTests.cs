@@ -142,6 +142,23 @@ public class GameTests
     }
 
     [Fact]
+    public void GameOverAndVictoryPlayTheClipsOfTheScoresGroup()
+    {
+        Level level = Level.Impossible();
+        level.Frame();
+        level.Manager.victory();
+        Assert.Contains(Engine.Events.Last(), new[] { "Messages sound amazing", "Messages sound ohhhyeeess" });
+        int[] scores = { 100, 300, 600 };
+        string[][] groups = { new[] { "serious", "neeee", "joke" }, new[] { "notbad", "betters", "improvement" }, new[] { "serious", "fine", "souclose" } };
+        for (int i = 0; i < scores.Length; i++)
+        {
+            level.Manager.UpdatePointsText(scores[i]);
+            level.Manager.GameOver();
+            Assert.Contains(Engine.Events.Last().Replace("Messages sound ", ""), groups[i]);
+        }
+    }
+
+    [Fact]
     public void SpawnerShrinksToItsFloorStopsAtItsMaximumAndCyclesItsPool()
     {
         Level level = Level.Impossible();
