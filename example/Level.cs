@@ -41,6 +41,8 @@ public class Level
         VarIntensity intensity = Background.AddComponent<VarIntensity>();
         Engine.Set(intensity, "_redMin", 0.2f);
         Engine.Set(intensity, "_redMax", 0.6f);
+        Engine.Set(intensity, "_alphaMin", 0.5f);
+        Engine.Set(intensity, "_alphaMax", 1f);
 
         Manager = new GameObject("GameManager").AddComponent<GameManager>();
         Engine.Set(Manager, "_healthText", Health = NewText("Health"));

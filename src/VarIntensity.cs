@@ -27,6 +27,7 @@ public class VarIntensity : MonoBehaviour
     int _redDirection = 1;
     int _greenDirection = 1;
     int _blueDirection = 1;
+    int _alphaDirection = 1;
 
     SpriteRenderer _rend;
     bool _bChangeColor;
@@ -119,6 +120,22 @@ public class VarIntensity : MonoBehaviour
 
         }
         _blueActual += (0.1f * _blueDirection);
+
+
+    }
+
+    void ChangeAlpha()
+    {
+        if (_alphaActual >= _alphaMax)
+        {
+            _alphaDirection = -1;
+        }
+        else if (_alphaActual <= _alphaMin)
+        {
+            _alphaDirection = 1;
+
+        }
+        _alphaActual += (0.1f * _alphaDirection);
 
 
     }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Com.Google.Android.Gms.Common.Api;
@@ -156,6 +157,28 @@ public class GameTests
             level.Manager.GameOver();
             Assert.Contains(Engine.Events.Last().Replace("Messages sound ", ""), groups[i]);
         }
+    }
+
+    [Fact]
+    public void BackgroundSwingsRedAndAlphaWithinTheirBoundsAndHoldsWhilePaused()
+    {
+        Level level = Level.Tutorial();
+        SpriteRenderer background = level.Background.GetComponent<SpriteRenderer>();
+        List<Color> colours = new List<Color>();
+        for (int i = 0; i < 100; i++)
+        {
+            level.Wait(0.1f);
+            colours.Add(background.color);
+        }
+        // Bounds are red 0.2 to 0.6 and alpha 0.5 to 1, each passed by up to 0.1 before turning.
+        Assert.InRange(colours.Min(c => c.r), 0.09f, 0.21f);
+        Assert.InRange(colours.Max(c => c.r), 0.59f, 0.71f);
+        Assert.InRange(colours.Min(c => c.a), 0.39f, 0.51f);
+        Assert.InRange(colours.Max(c => c.a), 0.99f, 1.11f);
+        level.Escape();
+        Color paused = background.color;
+        level.Wait(1);
+        Assert.Equal(paused, background.color);
     }
 
     [Fact]
