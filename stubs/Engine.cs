@@ -66,7 +66,8 @@ namespace UnityEngine
         {
             Time.deltaTime = pSeconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            foreach (GameObject gameObject in Scene.ToList())
+            // Wake walks each object's children, so only the roots are handed to it.
+            foreach (GameObject gameObject in Scene.Where(o => o.transform.parent == null).ToList())
             {
                 Wake(gameObject);
             }
