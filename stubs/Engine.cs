@@ -190,13 +190,15 @@ namespace UnityEngine
 
         static void Send(Collider2D pA, Collider2D pB, string pMessage)
         {
-            foreach (MonoBehaviour behaviour in pA.gameObject._components.OfType<MonoBehaviour>().ToList())
+            Tell(pA, pB, pMessage);
+            Tell(pB, pA, pMessage);
+        }
+
+        static void Tell(Collider2D pCollider, Collider2D pOther, string pMessage)
+        {
+            foreach (MonoBehaviour behaviour in pCollider.gameObject._components.OfType<MonoBehaviour>().ToList())
             {
-                Call(behaviour, pMessage, pB);
-            }
-            foreach (MonoBehaviour behaviour in pB.gameObject._components.OfType<MonoBehaviour>().ToList())
-            {
-                Call(behaviour, pMessage, pA);
+                Call(behaviour, pMessage, pOther);
             }
         }
     }
