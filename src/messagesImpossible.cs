@@ -142,8 +142,7 @@ public class MessagesImpossible : MonoBehaviour
         myMessage.text = pText;
 
 
-        // Clearing runs as its own coroutine; a later message can be wiped early by an earlier
-        // pending delete.
+        // Clearing runs as its own coroutine, and clears only the text it was started for.
         if (pTimeDelete>0) { StartCoroutine(deleteText(pTimeDelete)); }
 
     }
@@ -151,9 +150,13 @@ public class MessagesImpossible : MonoBehaviour
 
     IEnumerator deleteText(float pTimeWait)
     {
+        string text = myMessage.text;
         yield return new WaitForSeconds(pTimeWait);
 
-        myMessage.text = "";
+        if (myMessage.text == text)
+        {
+            myMessage.text = "";
+        }
 
     }
 

@@ -67,14 +67,15 @@ public class messagesManager : MonoBehaviour
 
     }
     /// <summary>
-    /// The playing check happens only before the wait, so a step still runs if the game ended
-    /// during it; modifyText then clears instead of writing.
+    /// A step whose wait ends after a game over does nothing; one that ends while paused still runs,
+    /// and modifyText then clears instead of writing.
     /// </summary>
     IEnumerator InitTutorial(string pText, float pTime)
     {
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
             yield return new WaitForSeconds(pTime);
+            if (GameManager.gm._gameStatus == GameManager.gm.GAMEOVER) { yield break; }
             //Creamos una respuesta de audio
             if (pText != "")
             {
@@ -87,7 +88,7 @@ public class messagesManager : MonoBehaviour
 
 
     /// <summary>
-    /// Every call, on or off, also schedules a victory 20 s after it fires.
+    /// Switching it off also schedules a victory 20 s after it fires.
     /// </summary>
     IEnumerator BlowUp(bool spawn, float pTime)
     {
@@ -95,9 +96,10 @@ public class messagesManager : MonoBehaviour
         {
 
             yield return new WaitForSeconds(pTime);
+            if (GameManager.gm._gameStatus == GameManager.gm.GAMEOVER) { yield break; }
             blowUp.SetActive(spawn);
 
-            StartCoroutine(EndTutorial(20));
+            if (!spawn) { StartCoroutine(EndTutorial(20)); }
         }
     }
 
@@ -106,6 +108,7 @@ public class messagesManager : MonoBehaviour
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
             yield return new WaitForSeconds(pTime);
+            if (GameManager.gm._gameStatus == GameManager.gm.GAMEOVER) { yield break; }
 
             GameManager.gm.victory();
         }
@@ -116,6 +119,7 @@ public class messagesManager : MonoBehaviour
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
             yield return new WaitForSeconds(pTime);
+            if (GameManager.gm._gameStatus == GameManager.gm.GAMEOVER) { yield break; }
             spawnColumnCircles.SetActive(spawn);
         }
     }
@@ -125,6 +129,7 @@ public class messagesManager : MonoBehaviour
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
             yield return new WaitForSeconds(pTime);
+            if (GameManager.gm._gameStatus == GameManager.gm.GAMEOVER) { yield break; }
             spawnCubes.SetActive(spawn);
         }
     }
@@ -134,6 +139,7 @@ public class messagesManager : MonoBehaviour
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
             yield return new WaitForSeconds(pTime);
+            if (GameManager.gm._gameStatus == GameManager.gm.GAMEOVER) { yield break; }
             spawnCircles.SetActive(spawn);
         }
     }
@@ -143,6 +149,7 @@ public class messagesManager : MonoBehaviour
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
             yield return new WaitForSeconds(pTime);
+            if (GameManager.gm._gameStatus == GameManager.gm.GAMEOVER) { yield break; }
             spawnTriangles.SetActive(spawn);
         }
     }

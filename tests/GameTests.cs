@@ -236,9 +236,22 @@ public class GameTests
         Assert.False(level.Switched[0].activeSelf);
         level.Wait(53.7f);
         Assert.True(level.Switched[4].activeSelf);
+        level.Wait(40);
         Assert.Equal("PLAYING", level.Manager._gameStatus);
-        level.Wait(0.3f);
+        level.Wait(0.5f);
         Assert.Equal("VICTORY", level.Manager._gameStatus);
+    }
+
+    [Fact]
+    public void TutorialStopsItsTimelineWhenThePlayerLoses()
+    {
+        Level level = Level.Tutorial();
+        level.Wait(17);
+        Engine.Set(level.Player.GetComponent<PlayerController>(), "_iHealth", 0f);
+        level.Wait(100);
+        Assert.Equal("GAMEOVER", level.Manager._gameStatus);
+        Assert.False(level.Switched[1].activeSelf);
+        Assert.Equal(5, Engine.Events.Count(e => e == "Messages sound ding"));
     }
 
     [Fact]
