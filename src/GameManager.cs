@@ -122,6 +122,6 @@ public class GameManager : MonoBehaviour
     {
         GameObject player = Instantiate(pPrefab, pTransform.position, Quaternion.identity);
         player.name = pPrefab.name;
-        player.GetComponent<PlayerController>().hierarCounters();
+        player.GetComponent<PlayerController>().inheritCounters();
     }
 }

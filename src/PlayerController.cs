@@ -32,9 +32,9 @@ public class PlayerController : MonoBehaviour
     private AudioSource _aSource; //Controlador del audio del objeto
 
 
-    float _smy;
+    float _screenMiddleY;
     [SerializeField] private GameObject particleMove;
-    private Color _playerRend;
+    private Color _playerColor;
     private bool _isAlive;
     private SpriteRenderer _spriteRenderer;
     public int _PositionActual { get => _positionActual; set => _positionActual = value; }
@@ -52,7 +52,7 @@ public class PlayerController : MonoBehaviour
         _painLight = Camera.main.GetComponentInChildren<Light>();
         // Screen split line; a touch exactly at it counts as both up and down, and up is checked
         // first.
-        _smy = Screen.height / 2;
+        _screenMiddleY = Screen.height / 2;
 
 
     }
@@ -68,7 +68,7 @@ public class PlayerController : MonoBehaviour
         }
         _isAlive = true;
         GameManager.gm.UpdateHealthText(_iHealth);
-        _playerRend = gameObject.GetComponent<SpriteRenderer>().color;
+        _playerColor = gameObject.GetComponent<SpriteRenderer>().color;
     }
 
 
@@ -76,7 +76,7 @@ public class PlayerController : MonoBehaviour
 
 
     //Contadores para la transformacion
-    public void hierarCounters()
+    public void inheritCounters()
     {
 
         _iHealth = GameManager.gm.getHealth();
@@ -97,7 +97,7 @@ public class PlayerController : MonoBehaviour
         {
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
-                return Input.GetTouch(0).position.y >= _smy;
+                return Input.GetTouch(0).position.y >= _screenMiddleY;
 
             }
         }
@@ -114,7 +114,7 @@ public class PlayerController : MonoBehaviour
         {
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
-                return Input.GetTouch(0).position.y <= _smy;
+                return Input.GetTouch(0).position.y <= _screenMiddleY;
 
             }
         }
@@ -177,7 +177,7 @@ public class PlayerController : MonoBehaviour
     /// Empty tag or a tag matching this shape's object name heals; any other tag hurts three times
     /// the amount, e.g. 10 costs 30.
     /// </summary>
-    public void UpdateHealth(float pHealt2Update, string ptag = "")
+    public void UpdateHealth(float pHealth2Update, string ptag = "")
     {
 
         if (_isAlive)
@@ -187,7 +187,7 @@ public class PlayerController : MonoBehaviour
             || (ptag == "triangle" && gameObject.name == "PlayerTriangle")
             || ptag == "")
             {
-                _iHealth += pHealt2Update;
+                _iHealth += pHealth2Update;
 
                 if (_playMoreHealth != null)
                 {
@@ -213,7 +213,7 @@ public class PlayerController : MonoBehaviour
                 {
                     _aSource.PlayOneShot(_playLessHealth);
                 }
-                _iHealth -= pHealt2Update*3;
+                _iHealth -= pHealth2Update*3;
 
                 gameObject.GetComponent<Animator>().SetTrigger("ouch");
 
@@ -223,8 +223,8 @@ public class PlayerController : MonoBehaviour
             // Health is read back from GameManager, which may clamp or adjust the value just sent.
             _iHealth = GameManager.gm.getHealth();
             // Opacity follows health, so 50 health shows the sprite at half alpha.
-            _playerRend.a = _iHealth / 100;
-            gameObject.GetComponent<SpriteRenderer>().color = _playerRend;
+            _playerColor.a = _iHealth / 100;
+            gameObject.GetComponent<SpriteRenderer>().color = _playerColor;
 
         }
     }
@@ -267,7 +267,7 @@ public class PlayerController : MonoBehaviour
     /// Spawns the new shape at this transform through GameManager and removes this one; an unknown
     /// name or the current shape does nothing.
     /// </summary>
-    public void Transfomalo(string newCharacter)
+    public void TransformInto(string newCharacter)
     {
         if (_actualCharacter != newCharacter)
         {

@@ -33,7 +33,7 @@ public class transfomObject2 : MonoBehaviour
             // _time2Wait seconds of play.
             if (Time.time > _collisionTime + _time2Wait)
             {
-                collision.GetComponent<PlayerController>().Transfomalo(_transformInto);
+                collision.GetComponent<PlayerController>().TransformInto(_transformInto);
                 _collisionTime = Time.time;
             }
             if (_flash)
