@@ -30,33 +30,33 @@ public class messagesManager : MonoBehaviour
         StartCoroutine(InitTutorial("2", 12));
         StartCoroutine(InitTutorial("1", 13));
         StartCoroutine(InitTutorial("", 14));
-        StartCoroutine(spawCubes(true, 6));
-        StartCoroutine(spawCubes(false, 16));
+        StartCoroutine(SpawnCubes(true, 6));
+        StartCoroutine(SpawnCubes(false, 16));
 
         StartCoroutine(InitTutorial("avoid circles...", 22));
         StartCoroutine(InitTutorial("avoid triangles...", 27));
         StartCoroutine(InitTutorial("",30));
-        StartCoroutine(spawCircles(true, 18));
-        StartCoroutine(spawCircles(false,32)); 
+        StartCoroutine(SpawnCircles(true, 18));
+        StartCoroutine(SpawnCircles(false,32)); 
 
-        StartCoroutine(spawTriangles(true, 20));
-        StartCoroutine(spawTriangles(false, 33));
+        StartCoroutine(SpawnTriangles(true, 20));
+        StartCoroutine(SpawnTriangles(false, 33));
 
         StartCoroutine(InitTutorial("transform in other figures", 40));
         StartCoroutine(InitTutorial("", 47));
-        StartCoroutine(spawColumnCircles(true, 38));
-        StartCoroutine(spawColumnCircles(false, 55));
+        StartCoroutine(SpawnColumnCircles(true, 38));
+        StartCoroutine(SpawnColumnCircles(false, 55));
 
         StartCoroutine(InitTutorial("Blow up others",50));
         StartCoroutine(InitTutorial("", 55));
-        StartCoroutine(spawCubes(true,49));
-        StartCoroutine(spawCircles(true,47));
-        StartCoroutine(spawTriangles(true,52));
+        StartCoroutine(SpawnCubes(true,49));
+        StartCoroutine(SpawnCircles(true,47));
+        StartCoroutine(SpawnTriangles(true,52));
         StartCoroutine(BlowUp(true,50));
 
-        StartCoroutine(spawCubes(false, 62));
-        StartCoroutine(spawCircles(false,65));
-        StartCoroutine(spawTriangles(false,66));
+        StartCoroutine(SpawnCubes(false, 62));
+        StartCoroutine(SpawnCircles(false,65));
+        StartCoroutine(SpawnTriangles(false,66));
         // Fires at 91 s, and BlowUp then schedules a victory 20 s later, around 111 s, alongside
         // the direct end at 110 s.
         StartCoroutine(BlowUp(false,91));
@@ -114,7 +114,7 @@ public class messagesManager : MonoBehaviour
         }
     }
 
-    IEnumerator spawColumnCircles(bool spawn, float pTime)
+    IEnumerator SpawnColumnCircles(bool spawn, float pTime)
     {
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
@@ -124,7 +124,7 @@ public class messagesManager : MonoBehaviour
         }
     }
 
-    IEnumerator spawCubes(bool spawn, float pTime)
+    IEnumerator SpawnCubes(bool spawn, float pTime)
     {
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
@@ -134,7 +134,7 @@ public class messagesManager : MonoBehaviour
         }
     }
 
-    IEnumerator spawCircles(bool spawn, float pTime)
+    IEnumerator SpawnCircles(bool spawn, float pTime)
     {
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
@@ -144,7 +144,7 @@ public class messagesManager : MonoBehaviour
         }
     }
 
-    IEnumerator spawTriangles(bool spawn, float pTime)
+    IEnumerator SpawnTriangles(bool spawn, float pTime)
     {
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
