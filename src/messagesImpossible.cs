@@ -81,27 +81,27 @@ public class MessagesImpossible : MonoBehaviour
     public void gameOver(int pPoints)
     {
 
-        string message = "";
+        string clipPath = "";
 
         // Bands are under 250, 250 to 499 and 500 to 799; at 800 or more no group matches and an
         // empty path is loaded.
         if (pPoints < 250)
         {
-            message = soundBad[Random.Range(0, soundBad.Length)];
+            clipPath = soundBad[Random.Range(0, soundBad.Length)];
         }else if (pPoints >= 250 && pPoints< 500)
         {
-            message = soundMid[Random.Range(0, soundMid.Length)];
+            clipPath = soundMid[Random.Range(0, soundMid.Length)];
 
         }else if (pPoints>= 500 && pPoints < 800)
         {
-            message = soundClose[Random.Range(0, soundClose.Length)];
+            clipPath = soundClose[Random.Range(0, soundClose.Length)];
 
         }
 
         // Replaces whatever clip the source held, so a later text message replays this spoken
         // clip.
         AudioSource audio = GetComponent<AudioSource>();
-        audio.clip=(AudioClip)Resources.Load(message);
+        audio.clip=(AudioClip)Resources.Load(clipPath);
 
         audio.Play();
 
@@ -109,13 +109,10 @@ public class MessagesImpossible : MonoBehaviour
 
     public void gameVictory(int pPoints)
     {
-        string message = "";
+        string clipPath = soundVictory[Random.Range(0, soundVictory.Length)];
 
-        
-            message = soundVictory[Random.Range(0, soundVictory.Length)];
-        
-            AudioSource audio = GetComponent<AudioSource>();
-        audio.clip=(AudioClip)Resources.Load(message);
+        AudioSource audio = GetComponent<AudioSource>();
+        audio.clip=(AudioClip)Resources.Load(clipPath);
 
         audio.Play();
 
