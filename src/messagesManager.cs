@@ -108,7 +108,6 @@ public class messagesManager : MonoBehaviour
         if (GameManager.gm._gameStatus == GameManager.gm.PLAYING)
         {
             yield return new WaitForSeconds(pTime);
-            if (GameManager.gm._gameStatus == GameManager.gm.GAMEOVER) { yield break; }
 
             GameManager.gm.victory();
         }
